@@ -1,0 +1,224 @@
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json;
+using System.Windows.Forms;
+
+namespace OBDATIX
+{
+    /// <summary>
+    /// Windows Credential Manager Helper - uchováva prihlasovacie údaje v bezpečnostnom úložisku OS
+    /// </summary>
+    public static class CredentialManagerHelper
+    {
+        /// <summary>
+        /// The same type value is used for write, read and delete, so the three calls refer to the
+        /// same entry.
+        /// </summary>
+        private const int CRED_TYPE_GENERIC = 1;
+        private const int CRED_PERSIST_LOCAL_MACHINE = 2;
+
+        [System.Runtime.InteropServices.DllImport("advapi32.dll", EntryPoint = "CredWriteW", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private static extern bool CredWrite([System.Runtime.InteropServices.In] ref CREDENTIAL userCredential, [System.Runtime.InteropServices.In] uint flags);
+
+        [System.Runtime.InteropServices.DllImport("advapi32.dll", EntryPoint = "CredReadW", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private static extern bool CredRead(string target, uint type, uint reservedFlag, out IntPtr credentialPtr);
+
+        [System.Runtime.InteropServices.DllImport("advapi32.dll", EntryPoint = "CredDeleteW", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private static extern bool CredDelete(string target, uint type, uint flags);
+
+        [System.Runtime.InteropServices.DllImport("advapi32.dll", EntryPoint = "CredFree", SetLastError = true)]
+        private static extern void CredFree([System.Runtime.InteropServices.In] IntPtr cred);
+
+        /// <summary>
+        /// The field order must match the native CREDENTIALW layout, because this structure is
+        /// marshalled both to and from advapi32.
+        /// </summary>
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private struct CREDENTIAL
+        {
+            public uint Flags;
+            public uint Type;
+            public string TargetName;
+            public string Comment;
+            public System.Runtime.InteropServices.ComTypes.FILETIME LastWritten;
+            public uint CredentialBlobSize;
+            public IntPtr CredentialBlob;
+            public uint Persist;
+            public uint AttributeCount;
+            public IntPtr Attributes;
+            public string TargetAlias;
+            public string UserName;
+        }
+
+        /// <summary>
+        /// Entry names are tried in order: DeviceId (trimmed and upper-cased), then IpAddress
+        /// (trimmed only), then CustomName. Changing this rule makes existing stored entries
+        /// unreachable, because reading and deleting look them up by the same name.
+        /// </summary>
+        private static string GetTargetName(SavedServer server)
+        {
+            if (!string.IsNullOrWhiteSpace(server.DeviceId))
+                return $"OBDATIX_{server.DeviceId.Trim().ToUpperInvariant()}";
+            else if (!string.IsNullOrWhiteSpace(server.IpAddress))
+                return $"OBDATIX_{server.IpAddress.Trim()}";
+            return $"OBDATIX_{server.CustomName.Trim()}";
+        }
+
+        public static bool SaveCredentials(SavedServer server, string username, string password)
+        {
+            try
+            {
+                string target = GetTargetName(server);
+                // If both fields are blank, the stored entry is removed instead of writing an
+                // empty one. The method returns true whatever the delete returns.
+                if (string.IsNullOrWhiteSpace(username) && string.IsNullOrWhiteSpace(password))
+                {
+                    DeleteCredentials(server);
+                    return true;
+                }
+
+                var payload = new CredentialPayload { Username = username ?? "", Password = password ?? "" };
+                string json = JsonSerializer.Serialize(payload);
+                // The JSON is stored as UTF-16 to match the Encoding.Unicode decode in
+                // GetCredentials. The size is in bytes, so a 40-character JSON gives an 80-byte
+                // blob.
+                byte[] blobBytes = Encoding.Unicode.GetBytes(json);
+                IntPtr blobPtr = System.Runtime.InteropServices.Marshal.AllocCoTaskMem(blobBytes.Length);
+                System.Runtime.InteropServices.Marshal.Copy(blobBytes, 0, blobPtr, blobBytes.Length);
+
+                try
+                {
+                    var cred = new CREDENTIAL
+                    {
+                        TargetName = target,
+                        Type = CRED_TYPE_GENERIC,
+                        Persist = CRED_PERSIST_LOCAL_MACHINE,
+                        CredentialBlobSize = (uint)blobBytes.Length,
+                        CredentialBlob = blobPtr,
+                        UserName = username ?? "",
+                        AttributeCount = 0,
+                        Attributes = IntPtr.Zero,
+                        Comment = "OBDATIX login",
+                        TargetAlias = null
+                    };
+                    return CredWrite(ref cred, 0);
+                }
+                finally
+                {
+                    // The unmanaged buffer is only needed during the CredWrite call, and this
+                    // block frees it on every path, including failure.
+                    System.Runtime.InteropServices.Marshal.FreeCoTaskMem(blobPtr);
+                }
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        public static (string Username, string Password)? GetCredentials(SavedServer server)
+        {
+            try
+            {
+                string target = GetTargetName(server);
+                if (!CredRead(target, CRED_TYPE_GENERIC, 0, out IntPtr credPtr))
+                    return null;
+
+                try
+                {
+                    var cred = System.Runtime.InteropServices.Marshal.PtrToStructure<CREDENTIAL>(credPtr);
+                    // An empty or missing blob is treated the same as no stored entry.
+                    if (cred.CredentialBlob == IntPtr.Zero || cred.CredentialBlobSize == 0)
+                        return null;
+
+                    byte[] blobBytes = new byte[cred.CredentialBlobSize];
+                    System.Runtime.InteropServices.Marshal.Copy(cred.CredentialBlob, blobBytes, 0, (int)cred.CredentialBlobSize);
+                    string json = Encoding.Unicode.GetString(blobBytes);
+                    var payload = JsonSerializer.Deserialize<CredentialPayload>(json);
+                    if (payload == null) return null;
+                    return (payload.Username ?? "", payload.Password ?? "");
+                }
+                finally
+                {
+                    // CredRead allocates the returned structure and its blob in a single buffer.
+                    // The blob must be copied out before this call releases it.
+                    CredFree(credPtr);
+                }
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        public static bool DeleteCredentials(SavedServer server)
+        {
+            try
+            {
+                string target = GetTargetName(server);
+                return CredDelete(target, CRED_TYPE_GENERIC, 0);
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        private class CredentialPayload
+        {
+            public string Username { get; set; } = "";
+            public string Password { get; set; } = "";
+        }
+    }
+
+    /// <summary>
+    /// The JSON names are camelCase and are bound through the attributes, not the property names.
+    /// </summary>
+    public class DiscoveredDevice
+    {
+        [System.Text.Json.Serialization.JsonPropertyName("type")]
+        public string Type { get; set; } = "";
+
+        [System.Text.Json.Serialization.JsonPropertyName("name")]
+        public string Name { get; set; } = "";
+
+        [System.Text.Json.Serialization.JsonPropertyName("hostname")]
+        public string Hostname { get; set; } = "";
+
+        [System.Text.Json.Serialization.JsonPropertyName("ipAddress")]
+        public string IpAddress { get; set; } = "";
+
+        [System.Text.Json.Serialization.JsonPropertyName("port")]
+        public int Port { get; set; }
+
+        /// <summary>
+        /// This walks the whole saved list on every call. A device counts as added if its Hostname
+        /// equals a saved DeviceId, or if the IP addresses match. Both comparisons ignore case and
+        /// skip blank values.
+        /// </summary>
+        public override string ToString()
+        {
+            bool isAdded = false;
+            foreach (var srv in ServerRepository.Servers)
+            {
+                if (!string.IsNullOrWhiteSpace(srv.DeviceId) && !string.IsNullOrWhiteSpace(Hostname) &&
+                    string.Equals(srv.DeviceId, Hostname, StringComparison.OrdinalIgnoreCase))
+                {
+                    isAdded = true;
+                    break;
+                }
+                if (!string.IsNullOrWhiteSpace(srv.IpAddress) && !string.IsNullOrWhiteSpace(IpAddress) &&
+                    string.Equals(srv.IpAddress, IpAddress, StringComparison.OrdinalIgnoreCase))
+                {
+                    isAdded = true;
+                    break;
+                }
+            }
+
+            string baseText = $"{Name} | {Hostname.ToUpper()} | {IpAddress}";
+            if (isAdded) baseText += " | Pridané";
+            return baseText;
+        }
+    }
+}
