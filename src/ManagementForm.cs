@@ -6,6 +6,42 @@ using System.Windows.Forms;
 
 namespace OBDATIX
 {
+    public partial class ManagementForm : Form
+    {
+        public ManagementForm()
+        {
+            InitializeComponent();
+            RefreshServerList();
+        }
+
+        private void RefreshServerList()
+        {
+            listBoxServers.Items.Clear();
+            listBoxServers.Items.AddRange(ServerRepository.Servers.ToArray());
+        }
+
+        private void buttonSearch_Click(object? sender, EventArgs e)
+        {
+            using var searchForm = new SearchForm();
+            if (searchForm.ShowDialog() == DialogResult.OK)
+                RefreshServerList();
+        }
+
+        private void buttonEdit_Click(object? sender, EventArgs e)
+        {
+            int index = listBoxServers.SelectedIndex;
+            if (index < 0)
+            {
+                MessageBox.Show("Najprv vyber server.");
+                return;
+            }
+
+            using var editForm = new AddServerForm(ServerRepository.Servers[index], index);
+            if (editForm.ShowDialog() == DialogResult.OK)
+                RefreshServerList();
+        }
+    }
+
     /// <summary>
     /// Windows Credential Manager Helper - uchováva prihlasovacie údaje v bezpečnostnom úložisku OS
     /// </summary>
@@ -219,6 +255,47 @@ namespace OBDATIX
             string baseText = $"{Name} | {Hostname.ToUpper()} | {IpAddress}";
             if (isAdded) baseText += " | Pridané";
             return baseText;
+        }
+    }
+
+    public class SavedServer
+    {
+        public string DeviceName { get; set; } = "";
+        public string DeviceId { get; set; } = "";
+        public string IpAddress { get; set; } = "";
+        public string CustomName { get; set; } = "";
+        public DateTime? LastOpened { get; set; }
+    }
+
+    /// <summary>
+    /// The saved servers, kept as JSON in the user's application data folder under OBDATIX. The
+    /// file is read on first use and written by every Add and Update.
+    /// </summary>
+    public static class ServerRepository
+    {
+        private static readonly string FilePath = Path.Combine(
+            Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "OBDATIX", "servers.json");
+
+        public static List<SavedServer> Servers { get; } = File.Exists(FilePath)
+            ? JsonSerializer.Deserialize<List<SavedServer>>(File.ReadAllText(FilePath)) ?? new()
+            : new();
+
+        public static void Add(SavedServer server)
+        {
+            Servers.Add(server);
+            Save();
+        }
+
+        public static void Update(int index, SavedServer server)
+        {
+            Servers[index] = server;
+            Save();
+        }
+
+        private static void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath)!);
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(Servers));
         }
     }
 }
