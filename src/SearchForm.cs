@@ -114,10 +114,12 @@ namespace OBDATIX
                 udpClient.EnableBroadcast = true;
 
                 byte[] requestData = Encoding.UTF8.GetBytes(DiscoveryMessage);
+                // OBDATIX_DISCOVERY_ADDRESS, when set, replaces the broadcast address.
+                string? address = Environment.GetEnvironmentVariable("OBDATIX_DISCOVERY_ADDRESS");
                 await udpClient.SendAsync(
                     requestData,
                     requestData.Length,
-                    new IPEndPoint(IPAddress.Broadcast, DiscoveryPort)
+                    new IPEndPoint(address == null ? IPAddress.Broadcast : IPAddress.Parse(address), DiscoveryPort)
                 );
 
                 // Replies are collected for about 3 seconds. The last 500 ms wait can push this to
