@@ -1,4 +1,6 @@
-using OBDATIX;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 
 namespace OBDATIX.Tests
 {
@@ -15,6 +17,17 @@ namespace OBDATIX.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "config"));
             Environment.SetEnvironmentVariable("ADVAPI32_CREDENTIALS", Path.Combine(root, "credentials"));
             Environment.SetEnvironmentVariable("OBDATIX_DISCOVERY_ADDRESS", "127.255.255.255");
+        }
+
+        /// <summary>Runs the form's event loop until the search that is under way has ended.</summary>
+        private static void AwaitSearch(SearchForm form)
+        {
+            var deadline = DateTime.Now.AddSeconds(10);
+            while (Find<Label>(form, "labelStatus").Text == "Vyhľadávam zariadenia..." && DateTime.Now < deadline)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
         }
 
         private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
@@ -79,6 +92,41 @@ namespace OBDATIX.Tests
             Assert.Equal(("Po", "OBD-EDIT"), (ServerRepository.Servers[index].CustomName, ServerRepository.Servers[index].DeviceId));
             Assert.Equal("Za", ServerRepository.Servers[index + 1].CustomName);
             Assert.Null(CredentialManagerHelper.GetCredentials(server));
+        }
+        [Fact]
+        public void SearchListsEachAnsweringDeviceOnceAndMarksSavedOnes()
+        {
+            ServerRepository.Add(new SavedServer { DeviceId = "OBD-SAVED", IpAddress = "127.0.0.20", CustomName = "Uložený" });
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            using var form = new SearchForm();
+            form.Show();
+            AwaitSearch(form);
+            Assert.Equal("Nenašli sa žiadne zariadenia.", Find<Label>(form, "labelStatus").Text);
+
+            // Two devices answer on this machine, the new one twice.
+            using var responder = new UdpClient(new IPEndPoint(IPAddress.Any, 41234));
+            var answering = Task.Run(async () =>
+            {
+                var request = await responder.ReceiveAsync();
+                Assert.Equal("OBDATIX_DISCOVERY", Encoding.UTF8.GetString(request.Buffer));
+                foreach (var (hostname, ip) in new[] { ("obd-saved", "127.0.0.21"), ("obd-new", "127.0.0.22"), ("obd-new", "127.0.0.22") })
+                {
+                    byte[] reply = Encoding.UTF8.GetBytes($$"""{"type":"OBDATIX","name":"Zariadenie","hostname":"{{hostname}}","ipAddress":"{{ip}}","port":80}""");
+                    await responder.SendAsync(reply, reply.Length, request.RemoteEndPoint);
+                }
+            });
+            Find<Button>(form, "buttonRefresh").PerformClick();
+            AwaitSearch(form);
+            answering.Wait();
+
+            Assert.Equal("Nájdené zariadenia: 2", Find<Label>(form, "labelStatus").Text);
+            var list = Find<ListBox>(form, "listBoxDevices");
+            Assert.Equal(new[] { "Zariadenie | OBD-SAVED | 127.0.0.21 | Pridané", "Zariadenie | OBD-NEW | 127.0.0.22" },
+                         list.Items.Cast<object>().Select(device => device.ToString()));
+            list.SelectedIndex = 0;
+            Assert.False(Find<Button>(form, "buttonAdd").Enabled);
+            list.SelectedIndex = 1;
+            Assert.True(Find<Button>(form, "buttonAdd").Enabled);
         }
     }
 }
