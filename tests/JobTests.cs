@@ -30,6 +30,24 @@ namespace OBDATIX.Tests
             }
         }
 
+        /// <summary>Clicks the button and closes each message box that it opens; returns how many.</summary>
+        private static int ClickClosingMessages(Form form, string button)
+        {
+            int closed = 0;
+            EventHandler close = (sender, e) =>
+            {
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(open => open.Modal).ToList())
+                {
+                    box.Close();
+                    closed++;
+                }
+            };
+            Application.Idle += close;
+            Find<Button>(form, button).PerformClick();
+            Application.Idle -= close;
+            return closed;
+        }
+
         private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
 
         [Fact]
@@ -49,6 +67,7 @@ namespace OBDATIX.Tests
             Assert.Contains("HOST-START", (string[])restarted.GetData("ids"));
             AppDomain.Unload(restarted);
         }
+
         [Fact]
         public void AddSavesTheDeviceAsAServerWithItsLogin()
         {
@@ -67,6 +86,28 @@ namespace OBDATIX.Tests
             var saved = ServerRepository.Servers.Last();
             Assert.Equal(("Kotolňa 1", "OBD-ADD", "127.0.0.10"), (saved.CustomName, saved.DeviceId, saved.IpAddress));
             Assert.Equal(("admin", " heslo "), CredentialManagerHelper.GetCredentials(saved));
+        }
+
+        [Fact]
+        public void AddRefusesABlankNameAndALoginThatCannotBeStored()
+        {
+            var device = new DiscoveredDevice { Name = "Pivnica", Hostname = "obd-refused", IpAddress = "127.0.0.30" };
+            using var form = new AddServerForm(device);
+            form.Show();
+            Find<TextBox>(form, "textBoxName").Text = "  ";
+            Assert.Equal(1, ClickClosingMessages(form, "buttonSave"));
+
+            // The login store's folder lies under a file, so no login can be written.
+            string store = Environment.GetEnvironmentVariable("ADVAPI32_CREDENTIALS");
+            Environment.SetEnvironmentVariable("ADVAPI32_CREDENTIALS", Path.Combine(typeof(JobTests).Assembly.Location, "credentials"));
+            Find<TextBox>(form, "textBoxName").Text = "Pivnica";
+            Find<TextBox>(form, "textBoxUsername").Text = "admin";
+            Assert.Equal(1, ClickClosingMessages(form, "buttonSave"));
+            Environment.SetEnvironmentVariable("ADVAPI32_CREDENTIALS", store);
+
+            Assert.NotEqual(DialogResult.OK, form.DialogResult);
+            Assert.DoesNotContain(ServerRepository.Servers, server => server.DeviceId == "OBD-REFUSED");
+            Assert.Null(CredentialManagerHelper.GetCredentials(new SavedServer { DeviceId = "OBD-REFUSED" }));
         }
 
         [Fact]
@@ -93,6 +134,7 @@ namespace OBDATIX.Tests
             Assert.Equal("Za", ServerRepository.Servers[index + 1].CustomName);
             Assert.Null(CredentialManagerHelper.GetCredentials(server));
         }
+
         [Fact]
         public void SearchListsEachAnsweringDeviceOnceAndMarksSavedOnes()
         {
@@ -102,6 +144,12 @@ namespace OBDATIX.Tests
             form.Show();
             AwaitSearch(form);
             Assert.Equal("Nenašli sa žiadne zariadenia.", Find<Label>(form, "labelStatus").Text);
+
+            // A discovery address that is none fails the search, and the next one still runs.
+            Environment.SetEnvironmentVariable("OBDATIX_DISCOVERY_ADDRESS", "nie-adresa");
+            Assert.Equal(1, ClickClosingMessages(form, "buttonRefresh"));
+            Environment.SetEnvironmentVariable("OBDATIX_DISCOVERY_ADDRESS", "127.255.255.255");
+            Assert.Equal("Vyhľadávanie zlyhalo.", Find<Label>(form, "labelStatus").Text);
 
             // Two devices answer on this machine, the new one twice.
             using var responder = new UdpClient(new IPEndPoint(IPAddress.Any, 41234));
@@ -117,9 +165,9 @@ namespace OBDATIX.Tests
             });
             Find<Button>(form, "buttonRefresh").PerformClick();
             AwaitSearch(form);
-            answering.Wait();
 
             Assert.Equal("Nájdené zariadenia: 2", Find<Label>(form, "labelStatus").Text);
+            answering.Wait();
             var list = Find<ListBox>(form, "listBoxDevices");
             Assert.Equal(new[] { "Zariadenie | OBD-SAVED | 127.0.0.21 | Pridané", "Zariadenie | OBD-NEW | 127.0.0.22" },
                          list.Items.Cast<object>().Select(device => device.ToString()));
