@@ -102,8 +102,9 @@ namespace OBDATIX.Tests
             Environment.SetEnvironmentVariable("ADVAPI32_CREDENTIALS", Path.Combine(typeof(JobTests).Assembly.Location, "credentials"));
             Find<TextBox>(form, "textBoxName").Text = "Pivnica";
             Find<TextBox>(form, "textBoxUsername").Text = "admin";
-            Assert.Equal(1, ClickClosingMessages(form, "buttonSave"));
+            int warnings = ClickClosingMessages(form, "buttonSave");
             Environment.SetEnvironmentVariable("ADVAPI32_CREDENTIALS", store);
+            Assert.Equal(1, warnings);
 
             Assert.NotEqual(DialogResult.OK, form.DialogResult);
             Assert.DoesNotContain(ServerRepository.Servers, server => server.DeviceId == "OBD-REFUSED");
@@ -147,8 +148,9 @@ namespace OBDATIX.Tests
 
             // A discovery address that is none fails the search, and the next one still runs.
             Environment.SetEnvironmentVariable("OBDATIX_DISCOVERY_ADDRESS", "nie-adresa");
-            Assert.Equal(1, ClickClosingMessages(form, "buttonRefresh"));
+            int errors = ClickClosingMessages(form, "buttonRefresh");
             Environment.SetEnvironmentVariable("OBDATIX_DISCOVERY_ADDRESS", "127.255.255.255");
+            Assert.Equal(1, errors);
             Assert.Equal("Vyhľadávanie zlyhalo.", Find<Label>(form, "labelStatus").Text);
 
             // Two devices answer on this machine, the new one twice.
