@@ -125,6 +125,7 @@ namespace OBDATIX
                 // Replies are collected for about 3 seconds. The last 500 ms wait can push this to
                 // roughly 3.5 s.
                 var endTime = DateTime.Now.AddSeconds(3);
+                Task<UdpReceiveResult>? pendingReceive = null;
 
                 while (DateTime.Now < endTime)
                 {
@@ -132,14 +133,20 @@ namespace OBDATIX
                     // datagram instead of ending the whole search.
                     try
                     {
-                        var receiveTask = udpClient.ReceiveAsync();
+                        // A receive that outlasted the last wait is awaited again, so the datagram
+                        // it takes is still read.
+                        var receiveTask = pendingReceive ?? udpClient.ReceiveAsync();
+                        pendingReceive = null;
                         // The delay bounds each wait so the deadline is rechecked at least every
                         // 500 ms when nobody answers.
                         var delayTask = Task.Delay(500);
 
                         var completedTask = await Task.WhenAny(receiveTask, delayTask);
                         if (completedTask != receiveTask)
+                        {
+                            pendingReceive = receiveTask;
                             continue;
+                        }
 
                         // WhenAny returned this task, so it has already completed and Result does
                         // not block.

@@ -153,12 +153,13 @@ namespace OBDATIX.Tests
             Assert.Equal(1, errors);
             Assert.Equal("Vyhľadávanie zlyhalo.", Find<Label>(form, "labelStatus").Text);
 
-            // Two devices answer on this machine, the new one twice.
+            // Two devices answer on this machine, the new one twice, all after the first 500 ms wait.
             using var responder = new UdpClient(new IPEndPoint(IPAddress.Any, 41234));
             var answering = Task.Run(async () =>
             {
                 var request = await responder.ReceiveAsync();
                 Assert.Equal("OBDATIX_DISCOVERY", Encoding.UTF8.GetString(request.Buffer));
+                await Task.Delay(750);
                 foreach (var (hostname, ip) in new[] { ("obd-saved", "127.0.0.21"), ("obd-new", "127.0.0.22"), ("obd-new", "127.0.0.22") })
                 {
                     byte[] reply = Encoding.UTF8.GetBytes($$"""{"type":"OBDATIX","name":"Zariadenie","hostname":"{{hostname}}","ipAddress":"{{ip}}","port":80}""");
