@@ -44,8 +44,8 @@ namespace OBDATIX
 
                 if (credentials.HasValue)
                 {
-                    textBoxUsername.Text = credentials.Value.Item1;
-                    textBoxPassword.Text = credentials.Value.Item2;
+                    textBoxUsername.Text = credentials.Value.Username;
+                    textBoxPassword.Text = credentials.Value.Password;
                 }
             }
             else if (device != null)
