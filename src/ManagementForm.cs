@@ -1,7 +1,9 @@
 using System;
 using System.Net.Http;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using System.Windows.Forms;
 
 namespace OBDATIX
@@ -54,23 +56,23 @@ namespace OBDATIX
         private const int CRED_TYPE_GENERIC = 1;
         private const int CRED_PERSIST_LOCAL_MACHINE = 2;
 
-        [System.Runtime.InteropServices.DllImport("advapi32.dll", EntryPoint = "CredWriteW", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
-        private static extern bool CredWrite([System.Runtime.InteropServices.In] ref CREDENTIAL userCredential, [System.Runtime.InteropServices.In] uint flags);
+        [DllImport("advapi32.dll", EntryPoint = "CredWriteW", SetLastError = true, CharSet = CharSet.Unicode)]
+        private static extern bool CredWrite([In] ref CREDENTIAL userCredential, [In] uint flags);
 
-        [System.Runtime.InteropServices.DllImport("advapi32.dll", EntryPoint = "CredReadW", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        [DllImport("advapi32.dll", EntryPoint = "CredReadW", SetLastError = true, CharSet = CharSet.Unicode)]
         private static extern bool CredRead(string target, uint type, uint reservedFlag, out IntPtr credentialPtr);
 
-        [System.Runtime.InteropServices.DllImport("advapi32.dll", EntryPoint = "CredDeleteW", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        [DllImport("advapi32.dll", EntryPoint = "CredDeleteW", SetLastError = true, CharSet = CharSet.Unicode)]
         private static extern bool CredDelete(string target, uint type, uint flags);
 
-        [System.Runtime.InteropServices.DllImport("advapi32.dll", EntryPoint = "CredFree", SetLastError = true)]
-        private static extern void CredFree([System.Runtime.InteropServices.In] IntPtr cred);
+        [DllImport("advapi32.dll", EntryPoint = "CredFree", SetLastError = true)]
+        private static extern void CredFree([In] IntPtr cred);
 
         /// <summary>
         /// The field order must match the native CREDENTIALW layout, because this structure is
         /// marshalled both to and from advapi32.
         /// </summary>
-        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         private struct CREDENTIAL
         {
             public uint Flags;
@@ -120,8 +122,8 @@ namespace OBDATIX
                 // GetCredentials. The size is in bytes, so a 40-character JSON gives an 80-byte
                 // blob.
                 byte[] blobBytes = Encoding.Unicode.GetBytes(json);
-                IntPtr blobPtr = System.Runtime.InteropServices.Marshal.AllocCoTaskMem(blobBytes.Length);
-                System.Runtime.InteropServices.Marshal.Copy(blobBytes, 0, blobPtr, blobBytes.Length);
+                IntPtr blobPtr = Marshal.AllocCoTaskMem(blobBytes.Length);
+                Marshal.Copy(blobBytes, 0, blobPtr, blobBytes.Length);
 
                 try
                 {
@@ -144,7 +146,7 @@ namespace OBDATIX
                 {
                     // The unmanaged buffer is only needed during the CredWrite call, and this
                     // block frees it on every path, including failure.
-                    System.Runtime.InteropServices.Marshal.FreeCoTaskMem(blobPtr);
+                    Marshal.FreeCoTaskMem(blobPtr);
                 }
             }
             catch
@@ -163,13 +165,13 @@ namespace OBDATIX
 
                 try
                 {
-                    var cred = System.Runtime.InteropServices.Marshal.PtrToStructure<CREDENTIAL>(credPtr);
+                    var cred = Marshal.PtrToStructure<CREDENTIAL>(credPtr);
                     // An empty or missing blob is treated the same as no stored entry.
                     if (cred.CredentialBlob == IntPtr.Zero || cred.CredentialBlobSize == 0)
                         return null;
 
                     byte[] blobBytes = new byte[cred.CredentialBlobSize];
-                    System.Runtime.InteropServices.Marshal.Copy(cred.CredentialBlob, blobBytes, 0, (int)cred.CredentialBlobSize);
+                    Marshal.Copy(cred.CredentialBlob, blobBytes, 0, (int)cred.CredentialBlobSize);
                     string json = Encoding.Unicode.GetString(blobBytes);
                     var payload = JsonSerializer.Deserialize<CredentialPayload>(json);
                     if (payload == null) return null;
@@ -213,19 +215,19 @@ namespace OBDATIX
     /// </summary>
     public class DiscoveredDevice
     {
-        [System.Text.Json.Serialization.JsonPropertyName("type")]
+        [JsonPropertyName("type")]
         public string Type { get; set; } = "";
 
-        [System.Text.Json.Serialization.JsonPropertyName("name")]
+        [JsonPropertyName("name")]
         public string Name { get; set; } = "";
 
-        [System.Text.Json.Serialization.JsonPropertyName("hostname")]
+        [JsonPropertyName("hostname")]
         public string Hostname { get; set; } = "";
 
-        [System.Text.Json.Serialization.JsonPropertyName("ipAddress")]
+        [JsonPropertyName("ipAddress")]
         public string IpAddress { get; set; } = "";
 
-        [System.Text.Json.Serialization.JsonPropertyName("port")]
+        [JsonPropertyName("port")]
         public int Port { get; set; }
 
         /// <summary>

@@ -175,7 +175,7 @@ namespace OBDATIX
                             devices.Add(device);
                         }
                     }
-                    catch (System.Text.Json.JsonException)
+                    catch (JsonException)
                     {
                     }
                     catch
