@@ -39,7 +39,7 @@ namespace OBDATIX
             buttonRefresh = new Button();
             buttonAdd = new Button();
             panel1 = new Panel();
-            button1 = new Button();
+            buttonCancel = new Button();
             panel1.SuspendLayout();
             SuspendLayout();
             // 
@@ -83,7 +83,7 @@ namespace OBDATIX
             // panel1
             // 
             panel1.BackColor = SystemColors.ControlLight;
-            panel1.Controls.Add(button1);
+            panel1.Controls.Add(buttonCancel);
             panel1.Controls.Add(buttonAdd);
             panel1.Location = new Point(0, 245);
             panel1.Margin = new Padding(0);
@@ -91,20 +91,20 @@ namespace OBDATIX
             panel1.Size = new Size(400, 50);
             panel1.TabIndex = 13;
             // 
-            // button1
+            // buttonCancel
             // 
-            button1.Location = new Point(297, 11);
-            button1.Name = "button1";
-            button1.Size = new Size(75, 23);
-            button1.TabIndex = 4;
-            button1.Text = "Zrušiť";
-            button1.UseVisualStyleBackColor = true;
+            buttonCancel.Location = new Point(297, 11);
+            buttonCancel.Name = "buttonCancel";
+            buttonCancel.Size = new Size(75, 23);
+            buttonCancel.TabIndex = 4;
+            buttonCancel.Text = "Zrušiť";
+            buttonCancel.UseVisualStyleBackColor = true;
             // 
             // SearchForm
             // 
             AutoScaleDimensions = new SizeF(7F, 15F);
             AutoScaleMode = AutoScaleMode.Font;
-            CancelButton = button1;
+            CancelButton = buttonCancel;
             ClientSize = new Size(384, 291);
             Controls.Add(panel1);
             Controls.Add(buttonRefresh);

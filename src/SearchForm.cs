@@ -23,7 +23,7 @@ namespace OBDATIX
         private bool isSearching = false;
 
         Panel panel1;
-        Button button1;
+        Button buttonCancel;
 
         public SearchForm()
         {
@@ -259,7 +259,7 @@ namespace OBDATIX
 
             string mainText = $"{device.Name} | {device.Hostname?.ToUpper()} | {device.IpAddress}";
 
-            string addedText = $"      Pridané";
+            string addedText = "      Pridané";
 
             using (var mainBrush = new SolidBrush(e.ForeColor))
             using (var redBrush = new SolidBrush(Color.Red))
